@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterIdentifier : MonoBehaviour
+{
+    public string characterName; 
+}

@@ -1,0 +1,46 @@
+using TMPro;
+using UnityEngine;
+
+
+    public class PlayerHpDisplay : MonoBehaviour
+    {
+        [SerializeField]
+        private TextMeshProUGUI hpText;
+
+        private StatsManager statsManager;
+
+        private CombatManager combatManager;
+
+        private void Start()
+        {
+            statsManager = FindObjectOfType<StatsManager>();
+            if (statsManager == null)
+            {
+                Debug.LogError("StatsManager không được tìm thấy trong scene.");
+            }
+
+            combatManager = FindObjectOfType<CombatManager>();
+            if (combatManager == null)
+            {
+                Debug.LogError("CombatManager không được tìm thấy trong scene.");
+            }
+        }
+
+    private void Update()
+        {
+            if (combatManager != null && combatManager.IsInCombat())
+            {
+                gameObject.SetActive(false);
+            }
+            else 
+            {
+                gameObject.SetActive(true);
+            }
+
+            if (statsManager != null && hpText.gameObject.activeSelf)
+            {
+                hpText.text = $"HP: {statsManager.CurrentHP}/{statsManager.MaxHP}";
+            }
+        }
+
+    }
