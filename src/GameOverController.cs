@@ -24,6 +24,11 @@ public class GameOverController : MonoBehaviour
 
     void Update()
     {
+        if (playerStats == null)
+        {
+            playerStats = FindObjectOfType<CharacterManager>().currentCharacter.GetComponent<StatsManager>();
+        }
+
         if (!isGameOver && playerStats != null && playerStats.CurrentHP <= 5)
         {
             TriggerGameOver();

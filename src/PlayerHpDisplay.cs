@@ -28,13 +28,18 @@ using UnityEngine;
 
     private void Update()
         {
+            if (statsManager == null)
+            {
+                statsManager = FindObjectOfType<CharacterManager>().currentCharacter.GetComponent<StatsManager>();
+            }
+
             if (combatManager != null && combatManager.IsInCombat())
             {
-                gameObject.SetActive(false);
+                hpText.gameObject.SetActive(false);
             }
             else 
             {
-                gameObject.SetActive(true);
+                hpText.gameObject.SetActive(true);
             }
 
             if (statsManager != null && hpText.gameObject.activeSelf)
