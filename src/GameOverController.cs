@@ -29,7 +29,7 @@ public class GameOverController : MonoBehaviour
             playerStats = FindObjectOfType<CharacterManager>().currentCharacter.GetComponent<StatsManager>();
         }
 
-        if (!isGameOver && playerStats != null && playerStats.CurrentHP <= 5)
+        if (!isGameOver && playerStats != null && playerStats.CurrentHP <= 0)
         {
             TriggerGameOver();
         }

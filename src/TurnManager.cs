@@ -2,7 +2,7 @@
  * Runs the turn loop of a battle. SetCombatState(true, enemy) stores both StatsManagers and picks
  * the first side by Speed. The attack and heal buttons start a player turn, and EndPlayerTurn
  * starts EnemyTurn a second later; the end of that turn gives control back to the player.
- * isTurnInProgress marks an enemy turn from its start until EndEnemyTurn, which blocks a second
+ * isTurnInProgress marks an enemy turn from its start until its end, which blocks a second
  * overlapping turn and holds the end-of-combat coroutine. Button listeners and the player
  * reference are set up one second after Start.
  */
@@ -77,9 +77,10 @@ public class TurnManager : MonoBehaviour
         {
             if (playerActionsController != null && enemy != null)
             {
-                // Only the pressed button is disabled now; EndPlayerTurn disables both buttons a
-                // second later.
+                // Both buttons are disabled now, so a turn takes one action; EndPlayerTurn passes
+                // the turn a second later.
                 DisableAttackButton();
+                DisableHealButton();
                 playerActionsController.Attack(enemy);
                 // Started only when a controller and an enemy exist; otherwise only the log below
                 // runs and no turn passes.
@@ -100,6 +101,7 @@ public class TurnManager : MonoBehaviour
         {
             if (playerActionsController != null)
             {
+                DisableAttackButton();
                 DisableHealButton();
                 playerActionsController.Heal();
                 StartCoroutine(EndPlayerTurn());
@@ -222,11 +224,13 @@ public class TurnManager : MonoBehaviour
             Debug.LogError("Enemy object is null during enemy turn!");
         }
 
-        // If combat ended during the waits, control is not handed back here.
+        // If combat ended during the waits, control is not handed back here; clearing the flag
+        // lets EndCombat hand it back.
         if (isInCombat)
         {
             EndEnemyTurn();
         }
+        isTurnInProgress = false;
     }
 
     /// <summary>
@@ -237,7 +241,10 @@ public class TurnManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         Debug.Log("Player's turn ends.");
-        DisablePlayerActions();
+        if (isInCombat)
+        {
+            DisablePlayerActions();
+        }
         // Skipped while an enemy turn is running, so this path never starts two overlapping enemy
         // turns.
         if (isInCombat && !isTurnInProgress)

@@ -121,6 +121,7 @@ public class JobTests : Play
         EnterDungeon();
         WalkIntoEnemy();
         Game.Click("Attack");
+        Assert.False(Button("Heal").interactable);
         Game.Wait(0.6f);
         Assert.Equal(40 - (25 - 5), Stats(Foe).CurrentHP);
         Assert.Contains(Object.FindObjectsOfType<DamagePopup>(), popup => popup.textMesh.text == "20");
@@ -129,6 +130,7 @@ public class JobTests : Play
         Assert.Equal(100 - (10 - 5), Stats(Player).CurrentHP);
         Game.Click("Heal");
         Assert.Equal(100, Stats(Player).CurrentHP);
+        Assert.False(Button("Attack").interactable);
     }
 
     [Fact]
@@ -139,6 +141,8 @@ public class JobTests : Play
         Vector3 before = WalkIntoEnemy();
         GameObject foe = Foe;
         Win();
+        TurnManager turns = Object.FindObjectOfType<TurnManager>();
+        Assert.True(turns.attackButton.interactable && turns.healButton.interactable);
         Assert.True(foe == null);
         Assert.Equal(1, GameProgress.Instance.EnemiesDefeated);
         Assert.True(Vector3.Distance(before, Player.transform.position) < 0.2f);
@@ -150,6 +154,17 @@ public class JobTests : Play
         Vector3[] others = Enemies.Select(e => e.transform.position).ToArray();
         Game.Wait(15);
         Assert.NotEqual(others, Enemies.Select(e => e.transform.position));
+
+        // Attack comes back once its clip ends, so a second attack can land in the enemy's turn.
+        WalkIntoEnemy();
+        Game.Click("Attack");
+        Game.Wait(0.6f);
+        Game.Click("Attack");
+        Game.Wait(0.6f);
+        Player.transform.position = Vector3.zero;
+        Game.Wait(2);
+        Assert.False(InCombat);
+        Assert.True(turns.attackButton.interactable && turns.healButton.interactable);
     }
 
     [Fact]
@@ -269,6 +284,9 @@ public class JobTests : Play
         Game.Frame();
         Stats(Player).TakeDamage(115);
         Game.Frame();
+        Assert.False(Shown("GameOverPanel"));
+        Stats(Player).TakeDamage(5);
+        Game.Frame();
         Assert.True(Shown("GameOverPanel"));
         Assert.Equal(0, Time.timeScale);
 
@@ -280,7 +298,7 @@ public class JobTests : Play
         Assert.False(Shown("GameOverPanel"));
         Assert.Equal(100, Stats(Player).CurrentHP);
 
-        Stats(Player).TakeDamage(95);
+        Stats(Player).TakeDamage(100);
         Game.Frame();
         File.WriteAllText(SavePath, "{}");
         Game.Click("Quit");
