@@ -119,10 +119,6 @@ public class CharacterManager : MonoBehaviour
             {
                 characters.RemoveAt(i);
             }
-            else
-            {
-                StatsManager stats = characters[i].GetComponent<StatsManager>();
-            }
         }
     }
 

@@ -89,7 +89,6 @@ public class CombatManager : MonoBehaviour
             if (charactersInCombat.Exists(c => c.CompareTag("InCombat") && c.GetComponent<EnemyRandomWalk>() != null))
             {
                 isInCombat = true;
-                GameObject player = charactersInCombat.First(c => c.GetComponent<PlayerMovement>() != null);
                 GameObject enemy = charactersInCombat.First(c => c.GetComponent<EnemyRandomWalk>() != null);
 
                 // Inform the TurnManager of the new combat state
